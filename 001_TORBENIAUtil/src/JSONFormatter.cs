@@ -1,0 +1,144 @@
+using System;
+using System.Text;
+
+namespace TORBENIA.Util
+{
+    public class JSONFormatter
+    {
+        public const string INDENT = "  ";
+
+        public static string Format(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return string.Empty;
+            }
+            // Existing line breaks and tabs are removed so the output layout depends only on the
+            // braces and commas below.
+            text = text.Replace(Environment.NewLine, string.Empty).Replace("\t", string.Empty);
+            int ident = 0;
+            var sb = new StringBuilder();
+            Action<StringBuilder, int> indent = (s, pos) =>
+            {
+                for (int i = 0; i < pos; i++)
+                {
+                    s.Append(INDENT);
+                }
+            };
+
+            // This finds the nearest non-space character before i, so "[ ]" is treated as empty
+            // and stays on one line.
+            Func<string, int, char?> backward = (s, i) =>
+            {
+                if (string.IsNullOrEmpty(s) || i <= 0)
+                {
+                    return new char?();
+                }
+                char? c = new char?();
+                for (; i > 0 && !c.HasValue; i--)
+                {
+                    c = s[i - 1];
+                    if (c.ToString() == " ")
+                    {
+                        c = new char?();
+                    }
+                }
+                return c;
+            };
+
+            // This finds the next non-space character after i, but it never looks at the last
+            // character of the text.
+            Func<string, int, char?> forward = (s, i) =>
+            {
+                if (string.IsNullOrEmpty(s) || i >= s.Length - 1)
+                {
+                    return new char?();
+                }
+                char? c = new char?();
+                while (++i < s.Length - 1 && !c.HasValue)
+                {
+                    c = s[i];
+                    if (c.ToString() == " ")
+                    {
+                        c = new char?();
+                    }
+                }
+                return c;
+            };
+
+            bool writingString = false;
+            bool writingChar = false;
+            for (int i = 0; i < text.Length; i++)
+            {
+                char ch = text[i];
+                // Quote toggling ignores backslash escapes, so an escaped quote inside a string
+                // ends the string state.
+                if (ch == '"' && !writingChar)
+                {
+                    writingString = !writingString;
+                }
+                if (ch == '\'' && writingString)
+                {
+                    writingChar = !writingChar;
+                }
+                // Text inside a string is copied unchanged, so braces and commas inside values do
+                // not affect layout.
+                if (writingString)
+                {
+                    sb.Append(ch);
+                }
+                else if (ch.ToString() == "{")
+                {
+                    ident++;
+                    sb.Append(ch);
+                    sb.Append(Environment.NewLine);
+                    indent(sb, ident);
+                }
+                else if (ch.ToString() == "}")
+                {
+                    // Malformed input with extra closing braces drives ident below zero; indent
+                    // then writes nothing.
+                    ident--;
+                    sb.Append(Environment.NewLine);
+                    indent(sb, ident);
+                    sb.Append(ch);
+                }
+                else if (ch.ToString() == ",")
+                {
+                    sb.Append(ch);
+                    sb.Append(Environment.NewLine);
+                    indent(sb, ident);
+                }
+                else if (ch.ToString() == "[")
+                {
+                    sb.Append(ch);
+                    char? c = forward(text, i);
+                    if (c.HasValue && c.ToString() != "]")
+                    {
+                        ident++;
+                        sb.Append(Environment.NewLine);
+                        indent(sb, ident);
+                    }
+                }
+                else if (ch.ToString() == "]")
+                {
+                    char? c = backward(text, i);
+                    if (c.HasValue && c.ToString() != "[")
+                    {
+                        ident--;
+                        sb.Append(Environment.NewLine);
+                        indent(sb, ident);
+                    }
+                    sb.Append(ch);
+                }
+                else
+                {
+                    sb.Append(ch);
+                }
+            }
+            // Trim removes the leading or trailing whitespace that a brace or comma at the very
+            // end of the text can leave.
+            return sb.ToString().Trim();
+        }
+    }
+}
