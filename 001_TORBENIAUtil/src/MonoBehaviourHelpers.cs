@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using UnityEngine;
 using UnityEngine.UI;
+using Component = UnityEngine.Component;
 
 namespace TORBENIA.Util
 {

@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using System.Diagnostics;
 using System.Collections.Generic;
+using Debug = UnityEngine.Debug;
 
 namespace TORBENIA.Log
 {

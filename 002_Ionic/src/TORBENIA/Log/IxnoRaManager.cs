@@ -247,7 +247,7 @@ namespace TORBENIA.Log
 			// stays beside the zip.
 			File.Copy(_internalLogSavePath, logFilePath, true);
 			
-			using(ZipFile zipFile = new ZipFile(zipFilePath, SharedUtilities.utf8))
+			using(ZipFile zipFile = new ZipFile(zipFilePath, Encoding.UTF8))
 			{
 				// An empty directory path places the file at the root of the archive.
 				zipFile.AddFile(logFilePath, string.Empty);
