@@ -173,22 +173,22 @@ namespace TORBENIA.Log
 
         public static void LogAssertion(object message)
         {
-            CompileLog(message);
+            Debug.LogAssertion(CompileLog(message));
         }
 
         public static void LogAssertion(object message, UnityEngine.Object context)
         {
-            CompileLog(message);
+            Debug.LogAssertion(CompileLog(message), context);
         }
 
         public static void LogAssertionFormat(string format, params object[] args)
         {
-            CompileLog(format, args);
+            Debug.LogAssertion(CompileLog(format, args));
         }
 
         public static void LogAssertionFormat(UnityEngine.Object context, string format, params object[] args)
         {
-            CompileLog(format, args);
+            Debug.LogAssertion(CompileLog(format, args), context);
         }
 
         /// <summary>
