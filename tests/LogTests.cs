@@ -19,11 +19,13 @@ namespace Tests
     public class LogTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        private readonly List<Tuple<string, string, LogType>> _logged = new List<Tuple<string, string, LogType>>();
+        private readonly string _logPath;
+        private readonly List<Tuple<string, LogType>> _logged = new List<Tuple<string, LogType>>();
 
         public LogTests()
         {
             Application.persistentDataPath = _folder;
+            _logPath = Path.Combine(_folder, "Log.txt");
             Application.platform = RuntimePlatform.LinuxPlayer;
             IxnoRa.Limit = 0;
             IxnoRa.ImportOldEntries(new string[0]);
@@ -40,12 +42,12 @@ namespace Tests
 
         private void Record(string message, string stackTrace, LogType type)
         {
-            _logged.Add(Tuple.Create(message, stackTrace, type));
+            _logged.Add(Tuple.Create(message, type));
         }
 
         private string LogFile
         {
-            get { return File.ReadAllText(Path.Combine(_folder, "Log.txt")); }
+            get { return File.ReadAllText(_logPath); }
         }
 
         private static IxnoRaManager StartManager()
@@ -97,7 +99,7 @@ namespace Tests
             {
                 Assert.Matches(new Regex(@"^\d\d:\d\d:\d\d\.\d{4} \| Tests\.LogTests\.ConsoleLinesNameTheCallerWithTheirLogType - " + messages[i] + "$"), _logged[i].Item1);
             }
-            Assert.Equal(new[] { LogType.Log, LogType.Log, LogType.Warning, LogType.Error, LogType.Assert, LogType.Assert, LogType.Assert, LogType.Assert }, _logged.Select(entry => entry.Item3));
+            Assert.Equal(new[] { LogType.Log, LogType.Log, LogType.Warning, LogType.Error, LogType.Assert, LogType.Assert, LogType.Assert, LogType.Assert }, _logged.Select(entry => entry.Item2));
             Assert.Empty(IxnoRa.Entries);
         }
 
@@ -124,7 +126,7 @@ namespace Tests
         [Fact]
         public void ManagerKeepsEverythingTheEngineLogsInLogFile()
         {
-            File.WriteAllLines(Path.Combine(_folder, "Log.txt"), new[] { "last session" });
+            File.WriteAllLines(_logPath, new[] { "last session" });
             IxnoRaManager manager = StartManager();
 
             Assert.Same(manager, IxnoRaManager.Instance);
@@ -133,7 +135,7 @@ namespace Tests
 
             UnityEngine.Debug.Log("this session");
             PlayerLoop.Quit();
-            Assert.Equal(new[] { "last session", "this session" }, File.ReadAllLines(Path.Combine(_folder, "Log.txt")));
+            Assert.Equal(new[] { "last session", "this session" }, File.ReadAllLines(_logPath));
         }
 
         [Fact]
@@ -157,14 +159,14 @@ namespace Tests
         [Fact]
         public void StartImportsTheOldFileBeforeItsFirstWrite()
         {
-            File.WriteAllLines(Path.Combine(_folder, "Log.txt"), new[] { "old 1", "old 2" });
+            File.WriteAllLines(_logPath, new[] { "old 1", "old 2" });
             IxnoRa.AppendLogEntry("before start");
             IxnoRaManager manager = new GameObject("IxnoRa").AddComponent<IxnoRaManager>();
             Assert.Equal("old 1" + Environment.NewLine + "old 2" + Environment.NewLine, LogFile);
 
             PlayerLoop.RunFrame(0f);
             Assert.Equal(new[] { "old 1", "old 2", "before start" }, IxnoRa.Entries);
-            Assert.Equal(new[] { "old 1", "old 2", "before start" }, File.ReadAllLines(Path.Combine(_folder, "Log.txt")));
+            Assert.Equal(new[] { "old 1", "old 2", "before start" }, File.ReadAllLines(_logPath));
         }
 
         [Fact]
@@ -305,7 +307,7 @@ namespace Tests
             RunFramesUntil(() => failure != null);
 
             Assert.False(string.IsNullOrEmpty(failure.errorMessage));
-            Assert.Contains(_logged, entry => entry.Item3 == LogType.Error && entry.Item1.Contains("Error submitting logs"));
+            Assert.Contains(_logged, entry => entry.Item2 == LogType.Error && entry.Item1.Contains("Error submitting logs"));
         }
     }
 }
