@@ -92,6 +92,13 @@ namespace Tests
                 "  },",
                 "  \"s\":\"x,{y}\"",
                 "}"), formatted);
+            Assert.Equal(string.Join(Environment.NewLine,
+                "{",
+                "  \"q\":\"it's\",",
+                "  \"r\":\"say \\\"{a,b}\\\"\",",
+                "  \"p\":\"c:\\\\\",",
+                "  \"t\":1",
+                "}"), JSONFormatter.Format("{\"q\":\"it's\",\"r\":\"say \\\"{a,b}\\\"\",\"p\":\"c:\\\\\",\"t\":1}"));
             Assert.Equal(string.Empty, JSONFormatter.Format(null));
             Assert.Equal(string.Empty, JSONFormatter.Format(string.Empty));
         }

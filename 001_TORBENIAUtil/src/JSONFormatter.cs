@@ -68,16 +68,17 @@ namespace TORBENIA.Util
 
             bool writingString = false;
             bool writingChar = false;
+            bool escaped = false;
             for (int i = 0; i < text.Length; i++)
             {
                 char ch = text[i];
-                // Quote toggling ignores backslash escapes, so an escaped quote inside a string
-                // ends the string state.
-                if (ch == '"' && !writingChar)
+                // A quote after an unescaped backslash stays inside the string.
+                if (ch == '"' && !writingChar && !escaped)
                 {
                     writingString = !writingString;
                 }
-                if (ch == '\'' && writingString)
+                escaped = writingString && ch == '\\' && !escaped;
+                if (ch == '\'' && !writingString)
                 {
                     writingChar = !writingChar;
                 }
