@@ -48,6 +48,7 @@ namespace Tests
         {
             Assert.Equal("Yellow banana", Fruit.Banana.Description());
             Assert.Equal("QA", EnvironmentName.QA.Description());
+            Assert.Equal("Read, Execute", (Access.Read | Access.Execute).Description());
             Assert.Equal(EnvironmentName.Staging, EnumHelpers.FromString<EnvironmentName>("Staging"));
             Assert.Equal(Fruit.Apple, EnumHelpers.FromDescription<Fruit>("red APPLE"));
             Assert.Throws<ArgumentException>(() => EnumHelpers.FromDescription<Fruit>("Cherry"));

@@ -8,9 +8,9 @@ namespace TORBENIA.Util
         public static string Description(this Enum value)
         {
             // This reads the attribute of the named field; a value that matches no single member
-            // name, such as a combined flag, finds no field.
-            var attributes = (DescriptionAttribute[])value.GetType().GetField(value.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false);
-            if (attributes.Length > 0)
+            // name, such as a combined flag, finds no field and falls back to its name.
+            var attributes = (DescriptionAttribute[])value.GetType().GetField(value.ToString())?.GetCustomAttributes(typeof(DescriptionAttribute), false);
+            if (attributes != null && attributes.Length > 0)
             {
                 return attributes[0].Description;
             }
