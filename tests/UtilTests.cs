@@ -41,6 +41,19 @@ namespace Tests
 
             Assert.Equal(epoch.AddSeconds(1.5), DateTimeHelpers.JavaScriptMillisecondsToDateTime(1500));
             Assert.Equal(1500, DateTimeHelpers.DateTimeToJavaScriptMilliseconds(epoch.AddTicks(15009999)));
+
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                Assert.Equal(1500, DateTimeHelpers.DateTimeToJavaScriptMilliseconds(new DateTime(1970, 1, 1, 2, 0, 1, 500, DateTimeKind.Local)));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]

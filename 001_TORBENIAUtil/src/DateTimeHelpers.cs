@@ -15,9 +15,9 @@ namespace TORBENIA.Util
 
         public static long DateTimeToJavaScriptMilliseconds(DateTime dateTime)
         {
-            // The subtraction uses ticks only and ignores Kind, so a local DateTime is treated as
-            // if it were UTC; any fraction of a millisecond is dropped.
-            return (long)dateTime.Subtract(JAVASCRIPT_START_DATETIME).TotalMilliseconds;
+            // A local DateTime is turned into UTC first, and one of any other Kind is taken as UTC;
+            // any fraction of a millisecond is dropped.
+            return (long)(dateTime.Kind == DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime).Subtract(JAVASCRIPT_START_DATETIME).TotalMilliseconds;
         }
     }
 }
