@@ -284,9 +284,12 @@ namespace Tests
                 Assert.Equal("public enum SoundNames\n{\n\tCoin,\n\tJump,\n\tTheme,\n}", File.ReadAllText(enumFile));
 
                 new FileInfo(enumFile).IsReadOnly = true;
-                File.WriteAllText(Path.Combine(project, "Assets/TORBENIA/Sounds/Alarm.wav"), string.Empty);
+                foreach (string name in new[] { "Alarm.wav", "Big Boom.wav", "laser-2.mp3", "8bit.ogg", "Music/Jump.ogg" })
+                {
+                    File.WriteAllText(Path.Combine(project, "Assets/TORBENIA/Sounds", name), string.Empty);
+                }
                 SoundNamesGenerator.GenerateEnumFile();
-                Assert.StartsWith("public enum SoundNames\n{\n\tAlarm,\n", File.ReadAllText(enumFile));
+                Assert.Equal("public enum SoundNames\n{\n\t_8bit,\n\tAlarm,\n\tBigBoom,\n\tCoin,\n\tJump,\n\tlaser_2,\n\tTheme,\n}", File.ReadAllText(enumFile));
             }
             finally
             {

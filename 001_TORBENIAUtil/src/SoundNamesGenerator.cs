@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace TORBENIA.Util
@@ -11,6 +12,8 @@ namespace TORBENIA.Util
         private const string CLASS_ELEM_FORMAT = "public enum SoundNames\n{{\n{0}}}";
         private const string ENUM_FILE_NAME = "SoundNames.cs";
         private const string WHITESPACE_REGEX_PATTERN = "\\s+";
+        private const string NON_IDENTIFIER_REGEX_PATTERN = "\\W";
+        private const string LEADING_DIGIT_REGEX_PATTERN = "^(?=\\d)";
         private const string ENUM_VALUE_FORMAT = "\t{0},\n";
         private const string SOUND_FILES_PATH_FORMAT = "{0}{1}";
         private const string SOUND_FILES_PATH = "/TORBENIA/Sounds/";
@@ -30,6 +33,10 @@ namespace TORBENIA.Util
                                       .Where(file => file.ToLower().EndsWith("wav") || file.ToLower().EndsWith("mp3") || file.ToLower().EndsWith("ogg"))
                                       .ToList()
                                       .Select(soundFilePath => Path.GetFileNameWithoutExtension(soundFilePath))
+                                      .Select(soundName => Regex.Replace(soundName, WHITESPACE_REGEX_PATTERN, string.Empty))
+                                      .Select(soundName => Regex.Replace(soundName, NON_IDENTIFIER_REGEX_PATTERN, "_"))
+                                      .Select(soundName => Regex.Replace(soundName, LEADING_DIGIT_REGEX_PATTERN, "_"))
+                                      .Distinct()
                                       .ToList();
                 soundNames.Sort();
             }
@@ -37,8 +44,8 @@ namespace TORBENIA.Util
             var enumValueStringBuilder = new StringBuilder();
             foreach (var soundName in soundNames)
             {
-                // Names go in unchanged, so a file name with spaces or other characters not
-                // allowed in an identifier produces a file that will not compile.
+                // Whitespace was removed, other characters not allowed in an identifier became '_',
+                // and a leading digit got a '_' before it; each name is written once.
                 enumValueStringBuilder.AppendFormat(ENUM_VALUE_FORMAT, soundName);
             }
 
