@@ -102,8 +102,9 @@ namespace TORBENIA.Log
 
         private static void TrimEntriesToLimit()
         {
-            // The queue is FIFO, so the oldest entries are dropped until Count <= Limit.
-            while (_entries.Count > Limit)
+            // The queue is FIFO, so the oldest entries are dropped until Count <= Limit or the
+            // queue is empty.
+            while (_entries.Count > 0 && _entries.Count > Limit)
             {
                 _entries.Dequeue();
             }

@@ -144,6 +144,9 @@ namespace TORBENIA.Log
 		
 		private void StartSerializeLogsCoroutine()
 		{
+			// An unpause that comes after Start would otherwise leave a second coroutine saving.
+			StopSerializeLogsCoroutine();
+			
 			_serializeLogsCoroutine = StartCoroutine(SerializeLogsCoroutine());
 		}
 		
@@ -244,8 +247,11 @@ namespace TORBENIA.Log
 			}
 			
 			// The copy gives the zip entry the requested name. It overwrites an earlier copy and
-			// stays beside the zip.
-			File.Copy(_internalLogSavePath, logFilePath, true);
+			// stays beside the zip. The log file itself already has that name.
+			if(logFilePath != _internalLogSavePath)
+			{
+				File.Copy(_internalLogSavePath, logFilePath, true);
+			}
 			
 			using(ZipFile zipFile = new ZipFile(zipFilePath, Encoding.UTF8))
 			{
