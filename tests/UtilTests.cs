@@ -64,6 +64,7 @@ namespace Tests
             Assert.Equal("Read, Execute", (Access.Read | Access.Execute).Description());
             Assert.Equal(EnvironmentName.Staging, EnumHelpers.FromString<EnvironmentName>("Staging"));
             Assert.Equal(Fruit.Apple, EnumHelpers.FromDescription<Fruit>("red APPLE"));
+            Assert.Equal(EnvironmentName.QA, EnumHelpers.FromDescription<EnvironmentName>(EnvironmentName.QA.Description()));
             Assert.Throws<ArgumentException>(() => EnumHelpers.FromDescription<Fruit>("Cherry"));
         }
 

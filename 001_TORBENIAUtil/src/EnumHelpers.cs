@@ -25,14 +25,13 @@ namespace TORBENIA.Util
         public static T FromDescription<T>(string value)
         {
             var type = typeof(T);
-            // Every member must carry a DescriptionAttribute, because attributes[0] is read
-            // without a check. Matching ignores case, and the first match in declaration order
-            // wins.
+            // A member without a DescriptionAttribute is matched by its name, as Description gives
+            // it. Matching ignores case, and the first match in declaration order wins.
             foreach (var item in Enum.GetValues(type))
             {
                 var member = type.GetMember(item.ToString());
                 var attributes = member[0].GetCustomAttributes(typeof(DescriptionAttribute), false);
-                var descriptionAttribute = (DescriptionAttribute)attributes[0];
+                var descriptionAttribute = attributes.Length > 0 ? (DescriptionAttribute)attributes[0] : new DescriptionAttribute(item.ToString());
                 if (string.Compare(descriptionAttribute.Description, value, true) == 0)
                 {
                     return (T)item;
