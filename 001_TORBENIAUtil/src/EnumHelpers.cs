@@ -29,10 +29,7 @@ namespace TORBENIA.Util
             // it. Matching ignores case, and the first match in declaration order wins.
             foreach (var item in Enum.GetValues(type))
             {
-                var member = type.GetMember(item.ToString());
-                var attributes = member[0].GetCustomAttributes(typeof(DescriptionAttribute), false);
-                var descriptionAttribute = attributes.Length > 0 ? (DescriptionAttribute)attributes[0] : new DescriptionAttribute(item.ToString());
-                if (string.Compare(descriptionAttribute.Description, value, true) == 0)
+                if (string.Compare(((Enum)item).Description(), value, true) == 0)
                 {
                     return (T)item;
                 }
