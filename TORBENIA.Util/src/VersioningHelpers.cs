@@ -14,9 +14,9 @@ namespace TORBENIA.Util
 
         public static bool GetVersionNumbers(this string version, out int[] versionNumbers)
         {
-            versionNumbers = new int[3];
+            versionNumbers = new int[VERSION_SECTIONS];
             var versions = version.Split(new char[] { '.' });
-            bool validVersion = versions.Length == 3;
+            bool validVersion = versions.Length == VERSION_SECTIONS;
 
             if (!validVersion)
             {

@@ -22,11 +22,8 @@ namespace TORBENIA.Log
         /// </summary>
         private const int STACKFRAME_FRAME_NUMBER = 4;
 
-        /// <summary>
-        /// 0x186A0 is 100000 entries and 0x4E20 is 20000.
-        /// </summary>
-        public const int LOG_ENTRIES_PC_PLATFORM_DEFAULT_LIMIT = 0x186A0;
-        public const int LOG_ENTRIES_MOBILE_PLATFORM_DEFAULT_LIMIT = 0x4E20;
+        public const int LOG_ENTRIES_PC_PLATFORM_DEFAULT_LIMIT = 100000;
+        public const int LOG_ENTRIES_MOBILE_PLATFORM_DEFAULT_LIMIT = 20000;
 
         private static Queue<string> _entries;
 

@@ -21,13 +21,13 @@ namespace TORBENIA.Log
 		/// Entry limits per platform. Update copies the matching one into IxnoRa.Limit every
 		/// frame, so Inspector edits apply while running.
 		/// </summary>
-		public int editorWindowsPlatformLimit = 100000;
-		public int editorOSXPlatformLimit = 100000;
-		public int standaloneWindowsPlatformLimit = 100000;
-		public int standaloneOSXPlatformLimit = 100000;
-		public int iOSPlatformLimit = 20000;
-		public int androidPlatformLimit = 20000;
-		public int defaultPlatformLimit = 100000;
+		public int editorWindowsPlatformLimit = IxnoRa.LOG_ENTRIES_PC_PLATFORM_DEFAULT_LIMIT;
+		public int editorOSXPlatformLimit = IxnoRa.LOG_ENTRIES_PC_PLATFORM_DEFAULT_LIMIT;
+		public int standaloneWindowsPlatformLimit = IxnoRa.LOG_ENTRIES_PC_PLATFORM_DEFAULT_LIMIT;
+		public int standaloneOSXPlatformLimit = IxnoRa.LOG_ENTRIES_PC_PLATFORM_DEFAULT_LIMIT;
+		public int iOSPlatformLimit = IxnoRa.LOG_ENTRIES_MOBILE_PLATFORM_DEFAULT_LIMIT;
+		public int androidPlatformLimit = IxnoRa.LOG_ENTRIES_MOBILE_PLATFORM_DEFAULT_LIMIT;
+		public int defaultPlatformLimit = IxnoRa.LOG_ENTRIES_PC_PLATFORM_DEFAULT_LIMIT;
 
 		private static IxnoRaManager _instance;
 		public static IxnoRaManager Instance 
