@@ -16,7 +16,7 @@ namespace TORBENIA.Util
             // Existing line breaks and tabs are removed so the output layout depends only on the
             // braces and commas below.
             text = text.Replace(Environment.NewLine, string.Empty).Replace("\t", string.Empty);
-            int ident = 0;
+            int indentLevel = 0;
             var sb = new StringBuilder();
             Action<StringBuilder, int> indent = (s, pos) =>
             {
@@ -90,25 +90,25 @@ namespace TORBENIA.Util
                 }
                 else if (ch.ToString() == "{")
                 {
-                    ident++;
+                    indentLevel++;
                     sb.Append(ch);
                     sb.Append(Environment.NewLine);
-                    indent(sb, ident);
+                    indent(sb, indentLevel);
                 }
                 else if (ch.ToString() == "}")
                 {
-                    // Malformed input with extra closing braces drives ident below zero; indent
+                    // Malformed input with extra closing braces drives indentLevel below zero; indent
                     // then writes nothing.
-                    ident--;
+                    indentLevel--;
                     sb.Append(Environment.NewLine);
-                    indent(sb, ident);
+                    indent(sb, indentLevel);
                     sb.Append(ch);
                 }
                 else if (ch.ToString() == ",")
                 {
                     sb.Append(ch);
                     sb.Append(Environment.NewLine);
-                    indent(sb, ident);
+                    indent(sb, indentLevel);
                 }
                 else if (ch.ToString() == "[")
                 {
@@ -116,9 +116,9 @@ namespace TORBENIA.Util
                     char? c = forward(text, i);
                     if (c.HasValue && c.ToString() != "]")
                     {
-                        ident++;
+                        indentLevel++;
                         sb.Append(Environment.NewLine);
-                        indent(sb, ident);
+                        indent(sb, indentLevel);
                     }
                 }
                 else if (ch.ToString() == "]")
@@ -126,9 +126,9 @@ namespace TORBENIA.Util
                     char? c = backward(text, i);
                     if (c.HasValue && c.ToString() != "[")
                     {
-                        ident--;
+                        indentLevel--;
                         sb.Append(Environment.NewLine);
-                        indent(sb, ident);
+                        indent(sb, indentLevel);
                     }
                     sb.Append(ch);
                 }

@@ -227,7 +227,7 @@ public static class SerializationHelpers {
 
         // The 4-byte prefix is a byte count written by SerializeToBytes; a prefix of 0 gives an
         // empty string and moves the index by 4 only.
-        var stringLength = BitConverter.ToInt32(bytes, (bytesIndex));
+        var stringLength = BitConverter.ToInt32(bytes, bytesIndex);
         //Add 4 for the next time, since int is 4 bytes
         bytesIndex += 4;
 
@@ -297,7 +297,7 @@ public static class SerializationHelpers {
             throw new ArgumentException("T must be an enumerated type");
         }
 
-        var intList = new List<T>();
+        var enumList = new List<T>();
 
         //Deserialise enum count
         int enumCount = BytesToInt(byteArray, ref index);
@@ -307,10 +307,10 @@ public static class SerializationHelpers {
             // Each value is read as a 4-byte int, so this matches only enums whose underlying type
             // is int.
             T value = (T)(object)BytesToInt(byteArray, ref index);
-            intList.Add(value);
+            enumList.Add(value);
         }
 
-        return intList;
+        return enumList;
     }
     /// <summary>
     /// Converts bytes in a byte array into a list of string, given starting index. 
@@ -398,8 +398,8 @@ public static class SerializationHelpers {
         bytes.AddRange(BitConverter.GetBytes(list.Count));
         for (var i = 0; i < list.Count; i++)
         {
-            int enumValue = list[i].GetHashCode();
-            bytes.AddRange(BitConverter.GetBytes(enumValue));
+            int value = list[i].GetHashCode();
+            bytes.AddRange(BitConverter.GetBytes(value));
         }
 
         return bytes.ToArray();
@@ -437,9 +437,9 @@ public static class SerializationHelpers {
 
     public static DateTime BytesToDateTime(byte[] byteArray, ref int index)
     {
-        var lastUpdatedLong = BytesToLong(byteArray, ref index);
+        var ticks = BytesToLong(byteArray, ref index);
 
-        return new DateTime(lastUpdatedLong);
+        return new DateTime(ticks);
     }
     #endregion
 

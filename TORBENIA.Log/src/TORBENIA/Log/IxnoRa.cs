@@ -68,14 +68,14 @@ namespace TORBENIA.Log
                 return message;
             }
 
-            System.Reflection.MethodBase methodBasetMethod = stackFrame.GetMethod();
-            if (methodBasetMethod is null)
+            System.Reflection.MethodBase method = stackFrame.GetMethod();
+            if (method is null)
             {
                 return message;
             }
 
-            string logClass = methodBasetMethod.DeclaringType.ToString();
-            string logMethod = methodBasetMethod.Name;
+            string logClass = method.DeclaringType.ToString();
+            string logMethod = method.Name;
 
             return string.Format(CODESOURCE_FORMAT, logClass, logMethod, message);
         }
@@ -195,14 +195,14 @@ namespace TORBENIA.Log
         /// </summary>
         public static void ImportOldEntries(string[] entries)
         {
-            Queue<string> _entriesNew = new Queue<string>(entries);
+            Queue<string> newEntries = new Queue<string>(entries);
 
             foreach (string entry in _entries)
             {
-                _entriesNew.Enqueue(entry);
+                newEntries.Enqueue(entry);
             }
 
-            _entries = _entriesNew;
+            _entries = newEntries;
 
             TrimEntriesToLimit();
         }
