@@ -10,7 +10,7 @@ namespace TORBENIA.Util
         {
             // One millisecond is 10,000 ticks, so 1,500 ms becomes 15,000,000 ticks after the Unix
             // epoch in UTC.
-            return JAVASCRIPT_START_DATETIME + new TimeSpan(msSinceEpoch * 10000L);
+            return JAVASCRIPT_START_DATETIME + new TimeSpan(msSinceEpoch * TimeSpan.TicksPerMillisecond);
         }
 
         public static long DateTimeToJavaScriptMilliseconds(DateTime dateTime)

@@ -32,15 +32,15 @@ namespace TORBENIA.Util
             {
                 if (string.IsNullOrEmpty(s) || i <= 0)
                 {
-                    return new char?();
+                    return null;
                 }
-                char? c = new char?();
+                char? c = null;
                 for (; i > 0 && !c.HasValue; i--)
                 {
                     c = s[i - 1];
                     if (c.ToString() == " ")
                     {
-                        c = new char?();
+                        c = null;
                     }
                 }
                 return c;
@@ -52,15 +52,15 @@ namespace TORBENIA.Util
             {
                 if (string.IsNullOrEmpty(s) || i >= s.Length - 1)
                 {
-                    return new char?();
+                    return null;
                 }
-                char? c = new char?();
+                char? c = null;
                 while (++i < s.Length - 1 && !c.HasValue)
                 {
                     c = s[i];
                     if (c.ToString() == " ")
                     {
-                        c = new char?();
+                        c = null;
                     }
                 }
                 return c;
