@@ -97,8 +97,8 @@ namespace TORBENIA.Util
                 }
                 else if (ch.ToString() == "}")
                 {
-                    // Malformed input with extra closing braces drives indentLevel below zero; indent
-                    // then writes nothing.
+                    // Malformed input with extra closing braces drives indentLevel below zero;
+                    // indent then writes nothing.
                     indentLevel--;
                     sb.Append(Environment.NewLine);
                     indent(sb, indentLevel);
